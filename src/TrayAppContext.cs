@@ -38,9 +38,22 @@ namespace TrayApp
             this.logExporter = logExporter;
             // Topic names must match the publishers' strings exactly, including "trapappwindow".
             // These subscriptions exist before LoadContext, so an early notification finds
-            // trayIcon null and is only logged.
-            this.subscriber.Subscribe<string>("trapappwindow", PerformWindow);
-            this.subscriber.Subscribe<TrayAppNotification>("trayappnotification", PublishNotification);
+            // trayIcon null and is only logged. Both run on the window's thread.
+            this.subscriber.Subscribe<string>("trapappwindow", type => OnWindowThread(() => PerformWindow(type)));
+            this.subscriber.Subscribe<TrayAppNotification>("trayappnotification",
+                notification => OnWindowThread(() => PublishNotification(notification)));
+        }
+
+        private void OnWindowThread(Action action)
+        {
+            if (apolloDialog != null && apolloDialog.InvokeRequired)
+            {
+                apolloDialog.BeginInvoke(action);
+            }
+            else
+            {
+                action();
+            }
         }
 
         private void PublishNotification(TrayAppNotification notification)
@@ -146,13 +159,15 @@ namespace TrayApp
             apolloDialog = iUIComponent.GetDialog(this) as ApolloDialog;
             // Keeps the toggle item reading Hide or Open, whichever way visibility changed.
             apolloDialog.VisibleChanged += (o, args) => UpdateMenuText();
-            // Load fires on the first show. Hiding there keeps the app in the tray, and starting
+            // Shown fires after the first show. Hiding there keeps the app in the tray, and starting
             // Minimized keeps that first show from opening as a normal window. Double-click is
-            // wired only after Load, and only once.
+            // wired only after Shown, and only once.
             apolloDialog.WindowState = FormWindowState.Minimized;
-            apolloDialog.Load += (o, args) =>
+            apolloDialog.Shown += (o, args) =>
                      {
-                         apolloDialog.Visible = false;
+                         // Mono raises Shown inside the first show, where a hide is half done:
+                         // the hide waits for the message loop.
+                         apolloDialog.BeginInvoke(new Action(() => apolloDialog.Visible = false));
                          trayIcon.DoubleClick += 
                              (sender, dcArgs) => 
                                  ToggleApolloDialog(toggleApolloMenuItem, dcArgs);

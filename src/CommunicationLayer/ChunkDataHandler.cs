@@ -1,0 +1,8 @@
+using Core.Interfaces;
+
+namespace CommunicationLayer
+{
+    public class ChunkDataHandler : IChunkDataHandler
+    {
+    }
+}

@@ -1,0 +1,24 @@
+using System.Diagnostics;
+using Core.Interfaces;
+
+namespace CommunicationLayer
+{
+    /// <summary>
+    /// Writes lines to a process's standard input.
+    /// </summary>
+    public class ProcessStream : ICommunication
+    {
+        private Process process;
+
+        public void Open(Process process)
+        {
+            this.process = process;
+        }
+
+        public void Send(string message)
+        {
+            process.StandardInput.WriteLine(message);
+            process.StandardInput.Flush();
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using Core.Interfaces;
+
+namespace Core.Concrete
+{
+    public class RegistryService : IRegistryService
+    {
+    }
+}

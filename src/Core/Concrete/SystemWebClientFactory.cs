@@ -1,0 +1,13 @@
+using System.Net;
+using Core.Interfaces;
+
+namespace Core.Concrete
+{
+    public class SystemWebClientFactory : IWebClientFactory
+    {
+        public WebClient Create()
+        {
+            return new WebClient();
+        }
+    }
+}

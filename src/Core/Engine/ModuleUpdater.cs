@@ -1,0 +1,8 @@
+using Core.Interfaces;
+
+namespace Core.Engine
+{
+    public class ModuleUpdater : IModuleUpdater
+    {
+    }
+}

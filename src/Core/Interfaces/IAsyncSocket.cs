@@ -1,0 +1,8 @@
+namespace Core.Interfaces
+{
+    public interface IAsyncSocket
+    {
+        void ConnectToApollo();
+        void Close();
+    }
+}

@@ -1,0 +1,10 @@
+namespace Core.Interfaces
+{
+    public interface IModuleLoader
+    {
+        void Load();
+        void DestroyModules();
+        void SessionLock();
+        void SessionUnLock();
+    }
+}

@@ -1,0 +1,9 @@
+using WebSocketClientLib;
+
+namespace Core.Interfaces
+{
+    public interface ISocketController
+    {
+        IWebSocketClient GetWebSocketClient();
+    }
+}

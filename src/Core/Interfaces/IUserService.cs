@@ -1,0 +1,6 @@
+namespace Core.Interfaces
+{
+    public interface IUserService
+    {
+    }
+}

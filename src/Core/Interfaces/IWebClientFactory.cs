@@ -1,0 +1,9 @@
+using System.Net;
+
+namespace Core.Interfaces
+{
+    public interface IWebClientFactory
+    {
+        WebClient Create();
+    }
+}

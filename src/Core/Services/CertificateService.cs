@@ -1,0 +1,30 @@
+using System.Configuration;
+using System.Linq;
+using System.Security.Cryptography.X509Certificates;
+using Core.Interfaces;
+
+namespace Core.Services
+{
+    public class CertificateService : ICertificateService
+    {
+        /// <summary>
+        /// The certificate, with its private key, in the current user's personal store whose
+        /// subject is the CertificateSubject setting; null when there is none.
+        /// </summary>
+        public X509Certificate2 RetrieveX509Certificate2()
+        {
+            var store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
+            store.Open(OpenFlags.ReadOnly);
+            try
+            {
+                var subject = ConfigurationManager.AppSettings["CertificateSubject"];
+                return store.Certificates.Cast<X509Certificate2>()
+                    .FirstOrDefault(certificate => certificate.Subject == subject && certificate.HasPrivateKey);
+            }
+            finally
+            {
+                store.Close();
+            }
+        }
+    }
+}

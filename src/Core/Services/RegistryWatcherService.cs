@@ -1,0 +1,8 @@
+using Core.Interfaces;
+
+namespace Core.Services
+{
+    public class RegistryWatcherService : IRegistryWatcherService
+    {
+    }
+}

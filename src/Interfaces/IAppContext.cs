@@ -1,0 +1,10 @@
+using System.Windows.Forms;
+
+namespace TrayApp.Interfaces
+{
+    public interface IAppContext
+    {
+        ApplicationContext AppContext { get; }
+        void LoadContext();
+    }
+}

@@ -1,0 +1,8 @@
+namespace TrayApp.Interfaces
+{
+    public interface IHost
+    {
+        void Start();
+        void Stop();
+    }
+}

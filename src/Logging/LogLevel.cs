@@ -1,0 +1,9 @@
+namespace Logging
+{
+    public enum LogLevel
+    {
+        Debug,
+        Info,
+        Error
+    }
+}

@@ -1,0 +1,7 @@
+namespace WebSocketClientLib
+{
+    public class ConnectionResult
+    {
+        public bool HasError { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace WebSocketClientLib
+{
+    public interface IWebsocketFactory
+    {
+        IWebSocketClient Create(string url, string origin, string subProtocol, Func<HttpsConnectionAdapterOptions> options);
+    }
+}
