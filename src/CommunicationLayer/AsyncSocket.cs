@@ -8,10 +8,6 @@ using WebSocketClientLib;
 
 namespace CommunicationLayer
 {
-    /// <summary>
-    /// Connects to Apollo in the background and publishes each of its messages,
-    /// {"topic": ..., "data": {...}}, under its topic.
-    /// </summary>
     public class AsyncSocket : IAsyncSocket
     {
         private readonly ISocketController socketController;
@@ -47,6 +43,9 @@ namespace CommunicationLayer
             }
         }
 
+        /// <summary>
+        /// Publishes {"topic": ..., "data": {...}} under its topic.
+        /// </summary>
         private void Receive(string message)
         {
             try

@@ -3,9 +3,6 @@ using Core.Interfaces;
 
 namespace CommunicationLayer
 {
-    /// <summary>
-    /// Writes lines to a process's standard input.
-    /// </summary>
     public class ProcessStream : ICommunication
     {
         private Process process;

@@ -8,10 +8,6 @@ using TrayApp.Properties;
 
 namespace TrayApp.Forms
 {
-    /// <summary>
-    /// The application's window: the picture, the text on the device management modules, and
-    /// the log export.
-    /// </summary>
     public class ApolloDialog : Form
     {
         private readonly IAppContext appContext;

@@ -5,15 +5,9 @@ namespace Logging
 {
     public static class LoggerManager
     {
-        /// <summary>
-        /// The folder of TrayApp.log, under the user's local application data.
-        /// </summary>
         public static readonly string LogFolder = Path.Combine(
             Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "TrayApp", "Logs");
 
-        /// <summary>
-        /// The folder the log export copies the logs into before zipping them.
-        /// </summary>
         public static readonly string TemporaryFolder = Path.Combine(Path.GetTempPath(), "TrayAppLogs");
 
         public static ILogger GetLogger(string name)

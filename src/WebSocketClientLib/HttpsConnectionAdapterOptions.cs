@@ -6,9 +6,6 @@ namespace WebSocketClientLib
     public class HttpsConnectionAdapterOptions
     {
         public bool ClientCertificateRequired { get; set; }
-        /// <summary>
-        /// The certificate this client presents; the names come from the server side of the connection.
-        /// </summary>
         public X509Certificate2 ServerCertificate { get; set; }
         public SslProtocols SslProtocols { get; set; }
     }

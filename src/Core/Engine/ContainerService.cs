@@ -3,9 +3,6 @@ using Unity;
 
 namespace Core.Engine
 {
-    /// <summary>
-    /// IContainer on a Unity container: constructors get their registered dependencies.
-    /// </summary>
     public class ContainerService : IContainer
     {
         private readonly IUnityContainer container;

@@ -6,11 +6,6 @@ using Newtonsoft.Json.Linq;
 
 namespace Core.Engine
 {
-    /// <summary>
-    /// Publish calls, on the publishing thread, every action subscribed to exactly that topic.
-    /// A class other than string gets its properties from the entries of the same names; any
-    /// other type gets the one value of the data.
-    /// </summary>
     public class EventAggregator : ISubscriber, IPublisher
     {
         private readonly List<KeyValuePair<string, Action<Dictionary<string, object>>>> subscriptions =
@@ -38,6 +33,10 @@ namespace Core.Engine
             }
         }
 
+        /// <summary>
+        /// A class other than string gets its properties from the entries of the same names; any
+        /// other type gets the one value.
+        /// </summary>
         private static T Convert<T>(Dictionary<string, object> data)
         {
             if (typeof(T).IsClass && typeof(T) != typeof(string))

@@ -38,7 +38,6 @@ namespace Core.Engine
                     var plugin = container.Resolve<IModulePlugin>(Path.GetExtension(path).TrimStart('.').ToLowerInvariant());
                     plugin.Load(path);
                     plugins.Add(plugin);
-                    log.Log(LogLevel.Info, "Module started: " + path);
                 }
                 catch (Exception ex)
                 {

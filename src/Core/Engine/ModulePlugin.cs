@@ -3,9 +3,6 @@ using Core.Interfaces;
 
 namespace Core.Engine
 {
-    /// <summary>
-    /// Runs a module .dll with dotnet and talks to it through its standard input.
-    /// </summary>
     public class ModulePlugin : IModulePlugin
     {
         private readonly IProcessFactory processFactory;

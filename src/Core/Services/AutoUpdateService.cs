@@ -7,10 +7,6 @@ using Logging;
 
 namespace Core.Services
 {
-    /// <summary>
-    /// Checks UpdateUrl at start and every UpdateCheckInterval milliseconds, and announces a
-    /// version newer than this application's.
-    /// </summary>
     public class AutoUpdateService : IAutoUpdateService, IDisposable
     {
         private readonly IWebClientFactory webClientFactory;
@@ -26,6 +22,9 @@ namespace Core.Services
             timer = new Timer(state => Check());
         }
 
+        /// <summary>
+        /// Checks UpdateUrl now and every UpdateCheckInterval milliseconds.
+        /// </summary>
         public void Start()
         {
             timer.Change(0, Convert.ToInt32(ConfigurationManager.AppSettings["UpdateCheckInterval"]));

@@ -7,10 +7,6 @@ namespace Core.Services
 {
     public class CertificateService : ICertificateService
     {
-        /// <summary>
-        /// The certificate, with its private key, in the current user's personal store whose
-        /// subject is the CertificateSubject setting; null when there is none.
-        /// </summary>
         public X509Certificate2 RetrieveX509Certificate2()
         {
             var store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
