@@ -1,6 +1,7 @@
 using System;
-using System.Collections.Generic;
+using System.Collections.Concurrent;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using Core.Interfaces;
 using Core.Models;
@@ -14,11 +15,11 @@ namespace TrayApp.Tests
     public class UpdateTests
     {
         private readonly IContainer container = TestApp.Container();
-        private readonly List<TrayAppNotification> notifications = new List<TrayAppNotification>();
+        private readonly ConcurrentQueue<TrayAppNotification> notifications = new ConcurrentQueue<TrayAppNotification>();
 
         public UpdateTests()
         {
-            container.Resolve<ISubscriber>().Subscribe<TrayAppNotification>("trayappnotification", n => notifications.Add(n));
+            container.Resolve<ISubscriber>().Subscribe<TrayAppNotification>("trayappnotification", n => notifications.Enqueue(n));
         }
 
         private IAutoUpdateService Serve(string version)
@@ -39,8 +40,8 @@ namespace TrayApp.Tests
         {
             var service = Serve("99.0");
             Assert.True(TestApp.WaitFor(() => notifications.Count > 0));
-            Assert.Equal("Update available", notifications[0].Title);
-            Assert.Contains("99.0", notifications[0].Message);
+            Assert.Equal("Update available", notifications.First().Title);
+            Assert.Contains("99.0", notifications.First().Message);
             ((IDisposable)service).Dispose();
             var count = notifications.Count;
             Thread.Sleep(1000);
