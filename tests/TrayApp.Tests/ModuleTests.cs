@@ -41,7 +41,7 @@ namespace TrayApp.Tests
             var logged = TestApp.Log().Length;
             var loader = TestApp.Container().Resolve<IModuleLoader>();
             loader.Load();
-            Assert.Equal(2, RunningModules());
+            Assert.True(TestApp.WaitFor(() => RunningModules() == 2));
             loader.SessionLock();
             loader.SessionUnLock();
             var expected = new[] { "SessionLock", "SessionUnLock" };
