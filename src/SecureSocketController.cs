@@ -60,7 +60,7 @@ namespace TrayApp
                         {
                             ClientCertificateRequired = true,
                             ServerCertificate = certificateService.RetrieveX509Certificate2(),
-                            SslProtocols = SslProtocols.Tls | SslProtocols.Tls11 | SslProtocols.Tls12
+                            SslProtocols = SslProtocols.Tls12
                         });
                     try
                     {
@@ -79,13 +79,16 @@ namespace TrayApp
                         {
                             webSocketServerAddress = serverAddress;
                         }
-                        // Each probe client is disconnected. A throwing probe does not stop the
-                        // scan.
-                        webSocketClient.DisConnect();
                         if (!String.IsNullOrWhiteSpace(webSocketServerAddress)) break;
                     }
                     catch (Exception)
                     {
+                    }
+                    finally
+                    {
+                        // Each probe client is disconnected, also when it throws. A throwing
+                        // probe does not stop the scan.
+                        webSocketClient.DisConnect();
                     }
                 }
             }
@@ -109,7 +112,7 @@ namespace TrayApp
                 {
                     ClientCertificateRequired = true,
                     ServerCertificate = certificateService.RetrieveX509Certificate2(),
-                    SslProtocols = SslProtocols.Tls | SslProtocols.Tls11 | SslProtocols.Tls12
+                    SslProtocols = SslProtocols.Tls12
                 });
         }
     }

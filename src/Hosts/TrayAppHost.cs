@@ -128,16 +128,17 @@ namespace TrayApp.Hosts
         {
             try
             {
-                // OpenExisting throws when no mutex of this name exists. Only then is an owned
-                // mutex created, making this process the single instance.
+                // OpenExisting throws when no mutex of this name exists. Only then is a mutex
+                // created; the process that creates it owns it and is the single instance.
                 Mutex.OpenExisting(_applicationname);
                 log.Log(LogLevel.Debug, string.Format("{0} is already running", _applicationname));
                 return true;
             }
             catch (Exception ex)
             {
-                _appmutex = new Mutex(true, this._applicationname);
-                return false;
+                var mutex = new Mutex(true, this._applicationname, out bool createdNew);
+                _appmutex = createdNew ? mutex : null;
+                return !createdNew;
             }
         }
 
