@@ -29,13 +29,12 @@ namespace TrayApp
         string GetWebServerAddress()
         {
             var webSocketServerAddress = String.Empty;
-            var server = Convert.ToString(ConfigurationManager.AppSettings["ipaddress"]);
-            var controller = Convert.ToString(ConfigurationManager.AppSettings["controller"]);
+            var server = ConfigurationManager.AppSettings["ipaddress"];
+            var controller = ConfigurationManager.AppSettings["controller"];
 
-            // stop_port holds the lower bound and start_port the upper. A missing setting reads as
-            // 0.
-            var stop_port = Convert.ToInt32(ConfigurationManager.AppSettings["MinSocketPortRange"]);
-            var start_port = Convert.ToInt32(ConfigurationManager.AppSettings["MaxSocketPortRange"]);
+            // A missing setting reads as 0.
+            var min_port = Convert.ToInt32(ConfigurationManager.AppSettings["MinSocketPortRange"]);
+            var max_port = Convert.ToInt32(ConfigurationManager.AppSettings["MaxSocketPortRange"]);
             var timeout = Convert.ToInt32(ConfigurationManager.AppSettings["ConnectionTestTimeout"]);
             
             // Only ports with an active local TCP listener are probed, so each listener costs at
@@ -44,12 +43,12 @@ namespace TrayApp
                 IPGlobalProperties.GetIPGlobalProperties()
                     .GetActiveTcpListeners()
                     .OrderBy(n => n.Port)
-                    .Where(n => n.Port >= stop_port && n.Port <= start_port)
+                    .Where(n => n.Port >= min_port && n.Port <= max_port)
                     .Select(n => n.Port)
                     .ToArray()
                     .Distinct();
 
-            for (var port = stop_port; port <= start_port; port++)
+            for (var port = min_port; port <= max_port; port++)
             {
                 if (portsInUse.Contains(port))
                 {
