@@ -43,10 +43,10 @@ namespace TrayApp
             // A null menuitems array becomes an empty one, so the ContextMenu is always built.
             // With isvisible true, the icon appears as soon as it is created.
             var menuList = menuitems == null?
-                new System.Collections.Generic.List<MenuItem>().ToArray():
+                new MenuItem[0]:
                 menuitems;
              
-            var notifyIcon = new NotifyIcon
+            return new NotifyIcon
             {
                 Icon = icon,
                 Text = text,
@@ -54,8 +54,6 @@ namespace TrayApp
                 Visible = isvisible
                 
             };
-
-            return notifyIcon;
         }
     }
 }

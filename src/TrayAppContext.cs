@@ -70,10 +70,8 @@ namespace TrayApp
                     String.IsNullOrEmpty(notification.Message) ||
                     notification.TimeOut < 0)
                 {
-                    string title = notification.Title == null ? "" : notification.Title;
-                    string message = notification.Message == null ? "" : notification.Message;
                     throw new Exception(string.Format("Invalid Parameter(s): Title:{0}, Message:{1}, TimeOut:{2}",
-                                                       title, message, notification.TimeOut));
+                                                       notification.Title, notification.Message, notification.TimeOut));
                 }
                 // An integer outside ToolTipIcon falls back to no icon; for example, 7 shows none.
                 var icon = Enum.IsDefined(typeof(ToolTipIcon), notification.Icon) ? (ToolTipIcon)notification.Icon : ToolTipIcon.None;
