@@ -24,7 +24,7 @@ namespace Core.Engine
         /// </summary>
         public void Load()
         {
-            var modules = Convert.ToString(ConfigurationManager.AppSettings["Modules"])
+            var modules = ConfigurationManager.AppSettings["Modules"]
                 .Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
             foreach (var module in modules)
             {
